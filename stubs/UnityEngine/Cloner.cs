@@ -75,14 +75,14 @@ namespace UnityEngine
         }
 
         static bool Serialized(FieldInfo f) =>
-            !f.IsStatic && !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null)
+            !f.IsStatic && !f.IsInitOnly && (f.Attributes & FieldAttributes.NotSerialized) == 0 && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null)
             && SerializableType(f.FieldType);
 
         static bool SerializableType(Type t)
         {
             if (t.IsArray) return SerializableType(t.GetElementType());
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return SerializableType(t.GetGenericArguments()[0]);
-            return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || EngineType(t) || t.IsSerializable;
+            return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || EngineType(t) || (t.Attributes & TypeAttributes.Serializable) != 0;
         }
 
         static object Remap(object value, Dictionary<Object, Object> map)
@@ -102,7 +102,7 @@ namespace UnityEngine
                     return nl;
             }
             Type t = value.GetType();
-            if (t.IsValueType || EngineType(t) || !t.IsSerializable) return value;
+            if (t.IsValueType || EngineType(t) || (t.Attributes & TypeAttributes.Serializable) == 0) return value;
             object n = Activator.CreateInstance(t, true);
             for (Type bt = t; bt != null && bt != typeof(object); bt = bt.BaseType)
                 foreach (FieldInfo f in bt.GetFields(Fields))

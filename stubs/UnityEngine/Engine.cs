@@ -152,8 +152,7 @@ namespace UnityEngine
 
         internal static void DestroyScene()
         {
-            foreach (GameObject g in objects.ToArray())
-                if (g.transform.parentTransform == null && g.InScene && !g.persistent) DestroyNow(g);
+            DestroyNow(objects.FindAll(g => g.transform.parentTransform == null && g.InScene && !g.persistent).ToArray());
         }
 
         static void RunStarts()
@@ -183,28 +182,42 @@ namespace UnityEngine
             if (!ReferenceEquals(obj, null) && !toDestroy.Contains(obj)) toDestroy.Add(obj);
         }
 
-        static void DestroyPending()
+        internal static void DestroyPending()
         {
             Object[] list = toDestroy.ToArray();
             toDestroy.Clear();
-            foreach (Object o in list) DestroyNow(o);
+            DestroyNow(list);
         }
 
-        static void DestroyNow(Object obj)
+        /// <summary>As the engine does: OnDisable for every behaviour that goes, then OnDestroy and removal.</summary>
+        static void DestroyNow(Object[] list)
         {
-            if (obj.destroyed) return;
-            if (obj is GameObject go)
+            List<Component> going = new List<Component>();
+            List<GameObject> trees = new List<GameObject>();
+            foreach (Object obj in list)
             {
-                if (go.transform.parentTransform != null) go.transform.parentTransform.children.Remove(go.transform);
-                List<GameObject> tree = new List<GameObject>();
-                Collect(go.transform, tree);
-                foreach (GameObject g in tree) foreach (Component c in g.components.ToArray()) DestroyComponent(c);
-                foreach (GameObject g in tree) { g.destroyed = true; objects.Remove(g); }
+                if (obj.destroyed) continue;
+                if (obj is GameObject go)
+                {
+                    List<GameObject> tree = new List<GameObject>();
+                    Collect(go.transform, tree);
+                    foreach (GameObject g in tree) going.AddRange(g.components);
+                    trees.AddRange(tree);
+                }
+                else if (obj is Component c && !(c is Transform)) going.Add(c);
             }
-            else if (obj is Component c && !(c is Transform))
+            foreach (Component c in going) if (c is MonoBehaviour m && !m.destroyed) Sleep(m);
+            foreach (Component c in going)
             {
+                if (c.destroyed) continue;
                 DestroyComponent(c);
-                c.gameObject.components.Remove(c);
+                if (!(c is Transform)) c.gameObject.components.Remove(c);
+            }
+            foreach (GameObject g in trees)
+            {
+                if (g.transform.parentTransform != null) g.transform.parentTransform.children.Remove(g.transform);
+                g.destroyed = true;
+                objects.Remove(g);
             }
         }
 
@@ -212,7 +225,6 @@ namespace UnityEngine
         {
             if (c is MonoBehaviour m)
             {
-                Sleep(m);
                 if (m.awoken) Call(m, "OnDestroy", null);
                 StopCoroutines(co => co.owner == m);
                 behaviours.Remove(m);

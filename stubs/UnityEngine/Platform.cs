@@ -46,6 +46,7 @@ namespace UnityEngine
         public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
     }
 
+    /// <summary>Kept in a file that every change writes through, so nothing waits for the program's end.</summary>
     public static class PlayerPrefs
     {
         static string folder = ".";
@@ -74,7 +75,7 @@ namespace UnityEngine
 
         public static bool HasKey(string key) => Values.ContainsKey(key);
         public static string GetString(string key) => Values.TryGetValue(key, out string v) ? v : string.Empty;
-        public static void SetString(string key, string value) { Values[key] = value; }
+        public static void SetString(string key, string value) { Values[key] = value; Save(); }
 
         public static void Save()
         {
@@ -235,6 +236,7 @@ namespace UnityEngine.SceneManagement
             Engine.building = true;
             try { builders[name](); } finally { Engine.building = false; }
             Engine.WakeScene(first);
+            Engine.DestroyPending();
             if (sceneLoaded != null) Engine.Guard(() => sceneLoaded(GetActiveScene(), LoadSceneMode.Single));
         }
 
