@@ -94,17 +94,6 @@ namespace UnityEngine
             if (!building && c.gameObject.Live) Wake(m);
         }
 
-        internal static RectTransform MakeRect(GameObject go)
-        {
-            Transform old = go.transform;
-            RectTransform r = new RectTransform { owner = go, localPos = old.localPos, localRot = old.localRot, localScl = old.localScl };
-            r.parentTransform = old.parentTransform;
-            if (old.parentTransform != null) old.parentTransform.children[old.parentTransform.children.IndexOf(old)] = r;
-            foreach (Transform c in old.children) { c.parentTransform = r; r.children.Add(c); }
-            go.components[0] = r;
-            return r;
-        }
-
         static void Wake(MonoBehaviour m)
         {
             if (!m.awoken) { m.awoken = true; Call(m, "Awake", null); }

@@ -82,18 +82,10 @@ namespace UnityEngine
             return default;
         }
 
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
-            return null;
-        }
-
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
         public Component AddComponent(Type type)
         {
-            if (type == typeof(RectTransform)) return transform is RectTransform r ? r : Engine.MakeRect(this);
-            if (typeof(EventSystems.UIBehaviour).IsAssignableFrom(type) && !(transform is RectTransform)) Engine.MakeRect(this);
             Component c = (Component)Activator.CreateInstance(type, true);
             c.owner = this;
             Cloner.FillSerializable(c);
@@ -144,7 +136,6 @@ namespace UnityEngine
                 if (this is MonoBehaviour m && owner.Live && awoken) Engine.EnableChanged(m);
             }
         }
-        public bool isActiveAndEnabled => isEnabled && owner.Live;
     }
 
     public class MonoBehaviour : Behaviour
@@ -156,7 +147,6 @@ namespace UnityEngine
 
         public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(c => c.routine == routine); }
         public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(c => c == routine); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(c => c.owner == this); }
 
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {

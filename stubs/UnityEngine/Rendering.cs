@@ -78,7 +78,6 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public bool isPlaying { get; private set; }
-        public int particleCount { get; private set; }
 
         public struct EmitParams
         {
@@ -89,7 +88,7 @@ namespace UnityEngine
         public void Play() { isPlaying = true; }
         public void Pause() { isPlaying = false; }
         public void Stop() { isPlaying = false; }
-        public void Emit(EmitParams emitParams, int count) { particleCount += count; }
+        public void Emit(EmitParams emitParams, int count) { }
     }
 
     public class AudioClip : Object { }
