@@ -53,7 +53,7 @@ public static class Commands
                 Show();
                 break;
             case "quit":
-                Application.quitRequested = true;
+                Application.Quit();
                 break;
             default:
                 Console.WriteLine("unknown command: " + words[0]);

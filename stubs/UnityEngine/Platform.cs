@@ -42,11 +42,16 @@ namespace UnityEngine
             }
         }
 
-        public static void Quit() { Debug.Log("Application.Quit"); quitRequested = true; }
+        public static void Quit()
+        {
+            Debug.Log("Application.Quit");
+            PlayerPrefs.Save();
+            quitRequested = true;
+        }
         public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
     }
 
-    /// <summary>Kept in a file that every change writes through, so nothing waits for the program's end.</summary>
+    /// <summary>Kept in a file, written by Save and, as the engine does, when the program quits.</summary>
     public static class PlayerPrefs
     {
         static string folder = ".";
@@ -75,7 +80,7 @@ namespace UnityEngine
 
         public static bool HasKey(string key) => Values.ContainsKey(key);
         public static string GetString(string key) => Values.TryGetValue(key, out string v) ? v : string.Empty;
-        public static void SetString(string key, string value) { Values[key] = value; Save(); }
+        public static void SetString(string key, string value) { Values[key] = value; }
 
         public static void Save()
         {
