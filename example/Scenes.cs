@@ -4,6 +4,7 @@
  * sounds, and the buttons wired to the scripts' handlers.
  */
 using System;
+using System.Collections.Generic;
 using Cinemachine;
 using UnityEngine;
 using UnityEngine.Audio;
@@ -31,12 +32,12 @@ public static class Scenes
         Add<InstSky>(Obj("InstSky"), s => s.clouds = new[] { Blank("cloud1"), Blank("cloud2"), Blank("cloud3") });
         Add<OptionsManager>(Obj("OptionsManager"), o => { o.audioMixer = new AudioMixer { name = "MainMixer" }; o.versionOptionsFile = 1; });
 
-        GameObject rocket = RocketPrefab(false), coin = CoinPrefab(false);
-        GameObject shield = PowerUpPrefab("Shield", "Shield", false), boost = PowerUpPrefab("Boost", "Boost", false),
-            zone = PowerUpPrefab("NegativeZoneDopFunction", "NegativeZone", false);
+        GameObject rocket = Asset("Rocket", () => RocketPrefab(false)), coin = Asset("Coin", () => CoinPrefab(false));
+        GameObject shield = Asset("Shield", () => PowerUpPrefab("Shield", "Shield", false)), boost = Asset("Boost", () => PowerUpPrefab("Boost", "Boost", false)),
+            zone = Asset("NegativeZone", () => PowerUpPrefab("NegativeZoneDopFunction", "NegativeZone", false));
         FlyInfo Plane(string sprite, float speed, float turn, int gold) => new FlyInfo
         {
-            objectFly = PlanePrefab(sprite, rocket, coin, shield, boost, zone), spriteFly = Blank(sprite),
+            objectFly = Asset(sprite, () => PlanePrefab(sprite, rocket, coin, shield, boost, zone)), spriteFly = Blank(sprite),
             speedFly = speed, turnSpeed = turn, goldFly = gold
         };
         string time = TimeAddress ?? (TimeAddress = NetworkTime.TimeServer.Start());
@@ -239,16 +240,14 @@ public static class Scenes
         Add<CamTarget>(vcam.gameObject, c => { c.multiplay = true; c.target = target; });
         AnimWindow();
 
-        GameObject instObject = Obj("InstObject");
-        Add<InstObjectMultiplayer>(instObject, i =>
+        logic.InstObject = Asset("InstObject", () => Engine.Prefab(Add<InstObjectMultiplayer>(Obj("InstObject"), i =>
         {
             i.coin = CoinPrefab(true);
             i.shield = PowerUpPrefab("Shield", "Shield", true);
             i.boost = PowerUpPrefab("Boost", "Boost", true);
             i.negativeZone = PowerUpPrefab("NegativeZoneDopFunction", "NegativeZone", true);
             i.rocket = RocketPrefab(true);
-        });
-        logic.InstObject = Engine.Prefab(instObject);
+        }).gameObject));
 
         GameObject canvas = Ui("Canvas", null);
         ControlManagerMultiplayer control = canvas.AddComponent<ControlManagerMultiplayer>();
@@ -295,6 +294,15 @@ public static class Scenes
     }
 
     // ---------------------------------------------------------------- prefabs
+    static readonly Dictionary<string, GameObject> assets = new Dictionary<string, GameObject>();
+
+    /// <summary>Prefabs are assets: each is built once, and again only after the engine was reset.</summary>
+    static GameObject Asset(string key, Func<GameObject> build)
+    {
+        if (!assets.TryGetValue(key, out GameObject g) || g == null) assets[key] = g = build();
+        return g;
+    }
+
     static GameObject PlanePrefab(string sprite, GameObject rocket, GameObject coin, GameObject shield, GameObject boost, GameObject zone)
     {
         GameObject plane = Obj("Airplane", null, "Player");
@@ -392,10 +400,13 @@ public static class Scenes
     {
         GameObject hud = Ui("HUDIcon", cam);
         ((RectTransform)hud.transform).sizeDelta = new Vector2(800, 600);
-        GameObject icon = Ui("Icon", null);
-        ((RectTransform)icon.transform).sizeDelta = new Vector2(40, 40);
-        icon.AddComponent<Image>().sprite = Blank("marker");
-        Engine.Prefab(icon);
+        GameObject icon = Asset("Icon", () =>
+        {
+            GameObject g = Ui("Icon", null);
+            ((RectTransform)g.transform).sizeDelta = new Vector2(40, 40);
+            g.AddComponent<Image>().sprite = Blank("marker");
+            return Engine.Prefab(g);
+        });
         GameObject icons = Ui("Icons", hud);
         Add<HUDIcon>(hud, h => { h.iconParent = icons; h.icon = icon.GetComponent<Image>(); });
     }
