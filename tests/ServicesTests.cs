@@ -56,7 +56,11 @@ public class ServicesTests
         Play.Do("release ButtonSave");
         Assert.Equal(5, Play.Info.coin);
         Play.Do("press ButtonSave", 3.5f);
-        Play.Do("release ButtonSave");
+        Commands.Execute("release ButtonSave");
+        Engine.Frame(1f / 60);
+        Commands.Execute("click ButtonQuestion");
+        Play.AssertWindow(9);
+        Engine.Run(0.4f);
         Assert.Equal(777, Play.Info.coin);
         Assert.Equal("777", Play.Text("TextCoin"));
         Assert.Equal(777, Play.Saved.coin);

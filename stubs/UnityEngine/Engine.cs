@@ -36,7 +36,7 @@ namespace UnityEngine
             frame++;
             Time.Advance(realDelta);
             Input.BeginFrame();
-            lock (posted) while (posted.Count > 0) Guard(posted.Dequeue());
+            lock (posted) for (int n = posted.Count; n > 0; n--) Guard(posted.Dequeue());
             RunStarts();
             while (Time.fixedTime + Time.fixedDeltaTime <= Time.time + 1e-6f)
             {
