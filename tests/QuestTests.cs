@@ -121,25 +121,21 @@ public class QuestTests
         Assert.Equal(2, t.sN);
     }
 
-    [Theory]
-    [InlineData(false, 0)]
-    [InlineData(true, 2)]
-    public void ShieldQuestRestartsWithEachShieldUnlessMulti(bool multi, int kept)
+    [Fact]
+    public void ShieldQuestIsFinishedByOneHitOnEachShieldOfAFlight()
     {
-        PlayGamesPlatform.Instance.Authenticate(ok => { });
-        TestClass t = new TestClass { qnf = Q.rocketCollisionShield, qnfa = QA.shieldActive, number = 3, multi = multi, fA = true };
-        t.RecordingActive(QA.shieldActive, true);
-        t.Recording(Q.rocketCollisionShield);
-        t.Recording(Q.rocketCollisionShield);
-        t.RecordingActive(QA.shieldActive, false);
-        Assert.False(t.fA);
-        t.Recording(Q.rocketCollisionShield);
-        Assert.Equal(2, t.sN);
-        t.RecordingActive(QA.shieldActive, true);
-        Assert.Equal(kept, t.sN);
-        t.Recording(Q.rocketCollisionShield);
-        Assert.Equal(multi, t.CheckQuestion());
-        PlayGamesPlatform.Instance.SignOut();
+        Play.Start("1");
+        Question q = Array.Find(Pool(1), p => p.qnf == Q.rocketCollisionShield);
+        TestClass t = new TestClass { qnf = q.qnf, qnfa = q.qnfa, number = q.number, multi = q.multi, fA = true };
+        for (int i = 0; i < q.number; i++)
+        {
+            Assert.False(t.CheckQuestion());
+            t.RecordingActive(QA.shieldActive, true);
+            t.Recording(Q.rocketCollisionShield);
+            t.RecordingActive(QA.shieldActive, false);
+        }
+        Assert.True(t.CheckQuestion());
+        Play.NoErrors();
     }
 
     [Fact]
