@@ -78,7 +78,7 @@ public static class Commands
 
     static string Path(GameObject g) => g.transform.parent == null ? g.name : g.transform.parent.name + "/" + g.name;
 
-    /// <summary>Prints what the screen would show: texts, images and sliders, and where the planes fly.</summary>
+    /// <summary>Prints what the screen would show: texts, images and sliders, where the planes fly, and the sprites in view.</summary>
     public static void Show()
     {
         Camera cam = Camera.main;
@@ -88,6 +88,9 @@ public static class Commands
             if (!g.activeInHierarchy) continue;
             if (g.tag == "Player" || g.name == "Airplane2")
                 Console.WriteLine(g.name + ": plane at " + (Vector2)g.transform.position + " heading " + g.transform.eulerAngles.z.ToString("0") + " deg");
+            SpriteRenderer r = g.GetComponent<SpriteRenderer>();
+            if (r != null && r.isVisible)
+                Console.WriteLine(Path(g) + ": " + (r.sprite != null ? r.sprite.name : "none") + " at " + (Vector2)g.transform.position);
             Text t = g.GetComponent<Text>();
             Image i = g.GetComponent<Image>();
             Slider s = g.GetComponent<Slider>();
