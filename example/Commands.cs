@@ -21,8 +21,7 @@ public static class Commands
         switch (words[0])
         {
             case "click":
-                Button b = Find<Button>(arg);
-                if (b != null && b.interactable) b.onClick.Invoke();
+                Find<Button>(arg)?.onClick.Invoke();
                 break;
             case "press":
                 Find<EventTrigger>(arg)?.OnPointerDown(new PointerEventData());

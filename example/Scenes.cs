@@ -15,7 +15,7 @@ using UnityEngine.UI;
 
 public static class Scenes
 {
-    /// <summary>Address of the network time services; the time stand-in's when not set.</summary>
+    /// <summary>Address of the network time services, set by the start.</summary>
     public static string TimeAddress;
 
     public static void Register()
@@ -40,12 +40,11 @@ public static class Scenes
             objectFly = Asset(sprite, () => PlanePrefab(sprite, rocket, coin, shield, boost, zone)), spriteFly = Blank(sprite),
             speedFly = speed, turnSpeed = turn, goldFly = gold
         };
-        string time = TimeAddress ?? (TimeAddress = NetworkTime.TimeServer.Start());
         Add<AllInfoGamer>(Obj("AllInfoGamer"), a =>
         {
             a.flyInfo = new[] { Plane("plane_biplane", 1f, 1f, 0), Plane("plane_fighter", 1.2f, 1.1f, 500), Plane("plane_jet", 1.4f, 1.3f, 1500) };
-            a.urlTimeYandex = time + "/time";
-            a.urlTimeWorldClockApi = time + "/filetime";
+            a.urlTimeYandex = TimeAddress + "/time";
+            a.urlTimeWorldClockApi = TimeAddress + "/filetime";
         });
         Obj("ADSManager").AddComponent<ADSManager>();
         AnimWndowMenu anim = AnimWindow();

@@ -96,8 +96,6 @@ public class AllInfoGamer : MonoBehaviour {
     public void SaveOptionsMagazine() {
         gameInfo.coin -= flyInfo[thisSeansAirplane].goldFly;
         gameInfo.opAir.Add(thisSeansAirplane);
-        MyManagerGPS.ActivateAchievements(AllAchievements.firstPurchase);
-        if (gameInfo.opAir.Count == flyInfo.Length) { MyManagerGPS.ActivateAchievements(AllAchievements.buyAllAirplanes); }
         SaveOptions(true);
     }
 

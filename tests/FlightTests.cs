@@ -169,7 +169,7 @@ public class FlightTests
         Point p = hud.Intersection(new Point(0, 0, 0), new Point(0.8, 0.6, 0), new Point(379, -279, 0), new Point(379, 279, 0));
         Assert.Equal((379.0, 284.25), (p.X, p.Y));
 
-        Image icon = Play.Obj("Icons").transform.GetChild(0).GetComponent<Image>();
+        Image icon = Play.Obj("Icons/Icon(Clone)").GetComponent<Image>();
         Vector3 c = hud.transform.position;
         hud.Test(new Vector2(c.x + 32, c.y + 24), icon, Color.yellow);
         Assert.True(icon.gameObject.activeSelf);

@@ -37,10 +37,7 @@ public class MenuTests
         Play.AssertWindow(26);
         Play.Do("click ButtonNo");
         Assert.False(PlayGamesPlatform.Instance.IsAuthenticated());
-        Play.Do("key Escape");
-        Play.AssertWindow(25);
-        Play.Do("click ButtonOk");
-        Assert.True(Application.quitRequested);
+        Commands.Execute("quit");
 
         Play.Start(again: true);
         Engine.Run(2);

@@ -53,6 +53,7 @@ public static class Play
             PlayerPrefs.SetString("connectGPGS", consent);
             PlayerPrefs.Save();
         }
+        Scenes.TimeAddress = NetworkTime.TimeServer.Start();
         Scenes.Register();
         SceneManager.LoadScene("Menu");
         Engine.Run(0.3f);

@@ -37,7 +37,6 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
-        public Vector2 offset;
         internal virtual float Radius => 0.5f;
 
         internal Rigidbody2D attachedRigidbody
@@ -101,7 +100,7 @@ namespace UnityEngine
                 Rigidbody2D rb = c.attachedRigidbody;
                 if (rb != null && !rb.simulated) continue;
                 Vector3 s = c.transform.lossyScale;
-                live.Add((c, rb, c.transform.position + (Vector3)c.offset, c.Radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y))));
+                live.Add((c, rb, c.transform.position, c.Radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y))));
             }
 
             HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();

@@ -164,7 +164,6 @@ namespace UnityEngine
 
         internal static void Reset() { held.Clear(); down.Clear(); up.Clear(); lock (queued) queued.Clear(); }
 
-        public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
     }
@@ -177,11 +176,10 @@ namespace UnityEngine
         public WWW(string url) { request = client.GetByteArrayAsync(url); }
 
         public override bool keepWaiting => !request.IsCompleted;
-        public bool isDone => request.IsCompleted;
         public string error => request.IsFaulted ? request.Exception.InnerException.Message : request.IsCanceled ? "timeout" : null;
         public byte[] bytes => request.IsCompletedSuccessfully ? request.Result : new byte[0];
         public string text => System.Text.Encoding.UTF8.GetString(bytes);
-        public void LoadImageIntoTexture(Texture2D tex) { tex.data = bytes; }
+        public void LoadImageIntoTexture(Texture2D tex) { }
         public void Dispose() { }
     }
 }

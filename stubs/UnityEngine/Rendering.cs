@@ -9,7 +9,6 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 10;
         public float nearClipPlane = 0.3f;
         public int pixelWidth = 800, pixelHeight = 600;
@@ -58,14 +57,12 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture;
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, name = "avatar" };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { name = "avatar" };
     }
 
     public class Texture2D : Object
     {
         public int width, height;
-        internal byte[] data;
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
     }
 
@@ -77,17 +74,15 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-
         public struct EmitParams
         {
             public Vector3 rotation3D;
             public Color32 startColor;
         }
 
-        public void Play() { isPlaying = true; }
-        public void Pause() { isPlaying = false; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
+        public void Pause() { }
+        public void Stop() { }
         public void Emit(EmitParams emitParams, int count) { }
     }
 
@@ -97,12 +92,10 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        public bool isPlaying { get; private set; }
-        bool paused;
-        public void Play() { isPlaying = true; paused = false; }
-        public void Pause() { paused |= isPlaying; isPlaying = false; }
-        public void UnPause() { isPlaying |= paused; paused = false; }
-        public void Stop() { isPlaying = paused = false; }
+        public void Play() { }
+        public void Pause() { }
+        public void UnPause() { }
+        public void Stop() { }
     }
 }
 

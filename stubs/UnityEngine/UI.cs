@@ -78,7 +78,6 @@ namespace UnityEngine.UI
 
     public class Selectable : EventSystems.UIBehaviour
     {
-        public bool interactable = true;
         public Image image { get { return GetComponent<Image>(); } }
     }
 
