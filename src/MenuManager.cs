@@ -38,6 +38,7 @@ public class MenuManager : MonoBehaviour {
        GameObject.FindGameObjectWithTag("AnimWindow").GetComponent<AnimWndowMenu>().ActiveWindow(panelAnim);
        Time.timeScale = 1;
        coinText.text = AllInfoGamer.allInfoGame.gameInfo.coin.ToString();
+       bestScoreText.text = AllInfoGamer.allInfoGame.gameInfo.yBS.ToString();
        
        if(!PlayerPrefs.HasKey("connectGPGS"))StartCoroutine(InfoConnectGPGS());
 	}

@@ -225,6 +225,11 @@ public class FlightTests
         Assert.Equal("0", Play.Text("TextDeadScore"));
         Assert.False(Play.Shown("NewBestScore"));
         Assert.Equal((1, 11), (Play.Info.coin, Play.Info.yBS));
+
+        Commands.Execute("click ButtonMenu");
+        Assert.True(Play.Until(() => Play.Scene == "Menu"));
+        Engine.Run(0.2f);
+        Assert.Equal("11", Play.Text("PanelMenu/TextBestScore"));
         Play.NoErrors();
     }
 
