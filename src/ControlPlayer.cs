@@ -23,6 +23,7 @@ public class ControlPlayer : MonoBehaviour {
     int timeNegativeZone = 5;
     bool dopLife = false;
     public bool dopLifeWindowActive = false;
+    Coroutine shieldTimer;
     void Start() {
         
         shieldBool = false;
@@ -146,8 +147,9 @@ public class ControlPlayer : MonoBehaviour {
                 AllInfoGamer.allInfoGame.Statistic(AllInfoGamer.QuestionNameFuction.rocketCollisionShield);
             AllInfoGamer.allInfoGame.StatisticActive(AllInfoGamer.QuestionNameFuctionActive.shieldActive, false);
             ShieldCircle.SetActive(false);
-            StopCoroutine(ShieldTimer());
+            StopCoroutine(shieldTimer);
             shieldBool = false;
+            dopFunctionActive = false;
         }
     }
 
@@ -201,7 +203,7 @@ public class ControlPlayer : MonoBehaviour {
 
     public void Shield() {
         AllInfoGamer.allInfoGame.Statistic(AllInfoGamer.QuestionNameFuction.shieldSelect);
-        StartCoroutine(ShieldTimer());
+        shieldTimer = StartCoroutine(ShieldTimer());
     }
     IEnumerator ShieldTimer() {
         dopFunctionActive = true;

@@ -40,6 +40,7 @@ public class ControlPlayerMultiplayer : MonoBehaviour {
     bool rightBool;
     // щит
     private bool shieldBool;
+    private Coroutine shieldTimer;
     // отрицательная зона
     private bool negativeZonedBool;
     // кружок щита
@@ -488,14 +489,15 @@ public class ControlPlayerMultiplayer : MonoBehaviour {
             }
 
             ShieldCircle.SetActive (false);
-			StopCoroutine (ShieldTimer ());
+			StopCoroutine (shieldTimer);
 			shieldBool = false;
+			dopFunctionActive = false;
 		}
 	}
 
 	public void Shield ()
 	{
-		StartCoroutine (ShieldTimer ());
+		shieldTimer = StartCoroutine (ShieldTimer ());
 	}
 
 	// Работа щита

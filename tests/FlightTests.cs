@@ -135,6 +135,12 @@ public class FlightTests
         Assert.NotNull(Play.Player);
         Assert.False(Play.Shown("ShieldCircle"));
         Assert.True(Plane.Find("Sprite").gameObject.activeSelf);
+        Assert.False(Play.Player.GetComponent<ControlPlayer>().dopFunctionActive);
+        Play.Place("Shield", Play.Ahead(0.5f));
+        Engine.Run(Play.Info.tShield - 0.2f);
+        Assert.True(Play.Shown("ShieldCircle"));
+        Play.Rocket(Plane.position);
+        Engine.Run(0.2f);
         Play.Rocket(Plane.position);
         Engine.Run(0.2f);
         Assert.Null(Play.Player);
