@@ -71,7 +71,7 @@ public class InstObjectMultiplayer : MonoBehaviour
 
     private Vector2 PosSearch(float radius, Vector2 lastPos)
     {
-        float alpa = UnityEngine.Random.Range(0f, 90f);
+        float alpa = UnityEngine.Random.Range(0f, 90f) * Mathf.Deg2Rad;
         float a = radius * Mathf.Cos(alpa);
         float b = radius * Mathf.Sin(alpa);
 
@@ -113,6 +113,9 @@ public class InstObjectMultiplayer : MonoBehaviour
             else
             {
                 rocketNumberB = -rocketNumberB;
+                alpa = UnityEngine.Random.Range(0f, 90f) * Mathf.Deg2Rad;
+                a = radius * Mathf.Cos(alpa);
+                b = radius * Mathf.Sin(alpa);
             }
         }
         return pos;

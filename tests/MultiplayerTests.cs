@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
+using System.Threading.Tasks;
 using GooglePlayGames;
 using UnityEngine;
 using Xunit;
@@ -111,6 +113,41 @@ public class MultiplayerTests
             Assert.Equal("0:00", Play.Text("TextTime"));
             Play.NoErrors();
         }
+    }
+
+    [Fact]
+    public void ShieldTakesOneHitAndTheNextShieldRunsItsFullTime()
+    {
+        using (Peer peer = MatchAsHost())
+        {
+            peer.Run(0.2f);
+            ControlPlayerMultiplayer plane = Play.Player.GetComponent<ControlPlayerMultiplayer>();
+            plane.Shield();
+            peer.Run(0.2f);
+            Play.Place("Rocket", Play.Player.transform.position);
+            peer.Run(0.2f);
+            Assert.False(Play.Shown("ShieldCircle"));
+            Assert.False(plane.dopFunctionActive);
+            plane.Shield();
+            peer.Run(Play.Info.tShield - 0.2f);
+            Assert.True(Play.Shown("ShieldCircle"));
+            Play.NoErrors();
+        }
+    }
+
+    [Fact]
+    public void SpawnPointIsFoundBetweenPlayersOnBothSidesOfTheLastCoin()
+    {
+        Play.Start("1");
+        EnterRoom();
+        Logic.clone.transform.position = new Vector2(25, 0);
+        Logic.clone2.transform.position = new Vector2(-25, 0);
+        UnityEngine.Random.InitState(14);
+        MethodInfo search = typeof(InstObjectMultiplayer).GetMethod("PosSearch", BindingFlags.NonPublic | BindingFlags.Instance);
+        Task<object> found = Task.Run(() => search.Invoke(Logic.cloneInstObject.GetComponent<InstObjectMultiplayer>(), new object[] { 30f, Vector2.zero }));
+        Assert.True(found.Wait(2000));
+        Vector2 at = (Vector2)found.Result;
+        Assert.True(Vector2.Distance(at, Logic.clone.transform.position) > 15 && Vector2.Distance(at, Logic.clone2.transform.position) > 15);
     }
 
     [Theory]
