@@ -63,7 +63,6 @@ public class ADSManager : MonoBehaviour {
 	public void OkVideoButton()
 	{
 		
-		SaveTime(System.DateTime.UtcNow.ToString());
 		Advertisement.Show("rewardedVideo",new ShowOptions{resultCallback = HandleAdResult});
 	
 	}
@@ -138,10 +137,12 @@ public class ADSManager : MonoBehaviour {
 		{
 		
 			case ShowResult.Finished:
+			   SaveTime(System.DateTime.UtcNow.ToString(System.Globalization.CultureInfo.InvariantCulture));
 			   AllInfoGamer.allInfoGame.SaveOptions(coin,true);
 			break;
 			
 			case ShowResult.Skipped:
+			   SaveTime(System.DateTime.UtcNow.ToString(System.Globalization.CultureInfo.InvariantCulture));
 			   AllInfoGamer.allInfoGame.SaveOptions(coin,true);
 			break;
 			
@@ -166,7 +167,7 @@ public class ADSManager : MonoBehaviour {
 		if(PlayerPrefs.HasKey(nameHash))
 		{
 		   string timeString = PlayerPrefs.GetString(nameHash);
-		   System.DateTime oldDate = System.DateTime.Parse(timeString);
+		   System.DateTime oldDate = System.DateTime.Parse(timeString, System.Globalization.CultureInfo.InvariantCulture);
 		   seconds = (System.DateTime.UtcNow - oldDate).TotalSeconds;
 		  
 		  if(seconds<0 || seconds>300)

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Text.RegularExpressions;
 using GooglePlayGames;
 using UnityEngine;
@@ -102,6 +103,7 @@ public class MenuTests
         Play.Do("click ButtonOk");
         Assert.Equal(500, Play.Info.coin);
 
+        CultureInfo.CurrentCulture = new CultureInfo("ru-RU");
         Play.Do("click ButtonVideo");
         Assert.Matches("^" + Regex.Escape(Play.Line(9)) + "4:5\\d$", Play.Window);
         Assert.False(Play.Shown("ButtonOk"));
