@@ -43,7 +43,7 @@ public class HUDGameStats : MonoBehaviour {
     void Indication() {
         timer = Time.timeSinceLevelLoad;
         System.TimeSpan t = System.TimeSpan.FromSeconds(timer);
-        minutes = t.Minutes;
+        minutes = (int)t.TotalMinutes;
         secons = t.Seconds;
         minutesText = minutes.ToString();
         secondsText = string.Format("{0:00}", secons);

@@ -276,7 +276,7 @@ public class TestGPGSMultiLogick : MonoBehaviour
             }
 
             TimeSpan time = TimeSpan.FromSeconds(timeLevel);
-            minutes = time.Minutes;
+            minutes = (int)time.TotalMinutes;
             secons = time.Seconds;
 
             timeGame.text = minutes.ToString() + ":" + String.Format("{0:00}", secons);
@@ -661,7 +661,7 @@ public class TestGPGSMultiLogick : MonoBehaviour
     {
         Debug.Log("OnApplicationPause");
 
-        if (!endGameBool)
+        if (pauseStatus && !endGameBool)
         {
             if (gameStart)
             {
