@@ -172,11 +172,11 @@ public class InstSky : MonoBehaviour
                 {
                     if (isYMore == false)
                     {
-                        quadrants[q].transform.position = new Vector2(xQuadrantPos, yQuadrantPos + y*6);
+                        quadrants[q].transform.position = new Vector2(quadrants[q].transform.position.x, yQuadrantPos + y*6);
                     }
                     else
                     {
-                        quadrants[q].transform.position = new Vector2(xQuadrantPos, yQuadrantPos - y*6);
+                        quadrants[q].transform.position = new Vector2(quadrants[q].transform.position.x, yQuadrantPos - y*6);
                     }
                 }
                 q++;

@@ -36,6 +36,8 @@ public class OtherRocketMultiplayer : MonoBehaviour
 
     private bool extraRot;
 
+    private Coroutine particleRoutine;
+
     void OnEnable()
     {
         InicializateObject();
@@ -64,7 +66,7 @@ public class OtherRocketMultiplayer : MonoBehaviour
 
         death = false;
 
-        StartCoroutine(ParticleInst());
+        particleRoutine = StartCoroutine(ParticleInst());
     }
 
     //----------------------------------------------------Ракета и спрайты
@@ -87,7 +89,7 @@ public class OtherRocketMultiplayer : MonoBehaviour
 
     IEnumerator ParticleInst()
     {
-        while (!death)
+        while (true)
         {
             yield return new WaitForSeconds(0.05f);
 
@@ -251,7 +253,7 @@ public class OtherRocketMultiplayer : MonoBehaviour
                 explosion[i].GetComponent<ParticleSystem>().Play();
             }
             spriteRocket.SetActive(false);
-            StopCoroutine(ParticleInst());
+            StopCoroutine(particleRoutine);
 
             StartCoroutine(DeadthTriggerRocket());
             speed = 0;

@@ -154,12 +154,11 @@ public class QuestionLogickAndHUDManager : MonoBehaviour
                         }
                         else
                         {
-                            // This gives the display time left on the running banner. Example: a
+                            // The queued banner waits the display time left on the running one. Example: a
                             // banner shown at level time 10.0 and a completion at 11.2 give 3 -
                             // 1.2 = 1.8 s, so the queued banner appears after 1.9 s. Only one text
                             // is buffered, so a third completion in that window overwrites
                             // bufText.
-                            timeStr = 3 - (Time.timeSinceLevelLoad - timeStr);
                             bufText = string.Format(buffString, AllInfoGamer.allInfoGame.gameInfo.questIn.testClass[i].number.ToString());
                             StartCoroutine(BufQuestionTextCompletedVizion());
                         }
@@ -185,7 +184,7 @@ public class QuestionLogickAndHUDManager : MonoBehaviour
     {
         // The extra 0.1 s lets the running banner's coroutine hide the text and clear its flag
         // before the next one starts.
-        yield return new WaitForSeconds(timeStr + 0.1f);
+        yield return new WaitForSeconds(3 - (Time.timeSinceLevelLoad - timeStr) + 0.1f);
         questionTextCompleted.text = bufText;
         StartCoroutine(QuestionTextCompletedVizion());
     }

@@ -36,6 +36,7 @@ public class RocketMultiplayer : MonoBehaviour
     public char infoDead = 'a';
 
     private Coroutine deathRoutine;
+    private Coroutine particleRoutine;
 
     //------------------------------------------------------------------- для мультиплеера
 
@@ -94,7 +95,7 @@ public class RocketMultiplayer : MonoBehaviour
         death = false;
 
         deathRoutine = StartCoroutine(DeathRocket());
-        StartCoroutine(ParticleInst());
+        particleRoutine = StartCoroutine(ParticleInst());
     }
 
     //----------------------------------------------------Ракета и спрайты
@@ -119,7 +120,7 @@ public class RocketMultiplayer : MonoBehaviour
 
     IEnumerator ParticleInst()
     {
-        while (!death)
+        while (true)
         {
             yield return new WaitForSeconds(0.05f);
 
@@ -263,7 +264,7 @@ public class RocketMultiplayer : MonoBehaviour
                     explosion[i].GetComponent<ParticleSystem>().Play();
                 }
                 spriteRocket.SetActive(false);
-                StopCoroutine(ParticleInst());
+                StopCoroutine(particleRoutine);
                 if (deathRoutine != null) StopCoroutine(deathRoutine);
                 StartCoroutine(DeadthTriggerRocket());
                 speed = 0;
@@ -314,7 +315,7 @@ public class RocketMultiplayer : MonoBehaviour
                 explosion[i].GetComponent<ParticleSystem>().Play();
             }
             spriteRocket.SetActive(false);
-            StopCoroutine(ParticleInst());
+            StopCoroutine(particleRoutine);
             if (deathRoutine != null) StopCoroutine(deathRoutine);
             StartCoroutine(DeadthTriggerRocket());
             speed = 0;

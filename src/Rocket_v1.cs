@@ -62,6 +62,7 @@ public class Rocket_v1 : MonoBehaviour
     /// the sound to flyClearAudio and disable the object on its own schedule.
     /// </summary>
     private Coroutine deathRocketCoroutine;
+    private Coroutine particleCoroutine;
 
     /// <summary>
     /// True before the first enable until InicializateObject clears it, and true again after a
@@ -119,7 +120,7 @@ public class Rocket_v1 : MonoBehaviour
         death = false;
         //Запускаем корутину
         deathRocketCoroutine = StartCoroutine(DeathRocket());
-        StartCoroutine(ParticleInst());
+        particleCoroutine = StartCoroutine(ParticleInst());
     }
     /// <summary>
     /// The value angle - 90 is used because motion runs along transform.up while Atan2 measures
@@ -156,8 +157,9 @@ public class Rocket_v1 : MonoBehaviour
     //Выполняет инициализацию партикла
     private IEnumerator ParticleInst()
     {
-        // Emits one smoke particle every 0.05 s while the rocket is alive.
-        while (!death)
+        // Emits one smoke particle every 0.05 s while the rocket is alive, then, after a timeout,
+        // fades the smoke out over ten more.
+        while (true)
         {
             yield return new WaitForSeconds(0.05f);
             particlSystem = GetComponent<ParticleSystem>();
@@ -308,7 +310,7 @@ public class Rocket_v1 : MonoBehaviour
 
 
                 spriteRocket.SetActive(false);
-                StopCoroutine(ParticleInst());
+                StopCoroutine(particleCoroutine);
                 // Stopping the lifetime timer keeps it from replacing the death sound and
                 // disabling the object early; DeadthTriggerRocket takes over the 20 s removal.
                 StopCoroutine(deathRocketCoroutine);
@@ -362,7 +364,7 @@ public class Rocket_v1 : MonoBehaviour
 
 
             spriteRocket.SetActive(false);
-            StopCoroutine(ParticleInst());
+            StopCoroutine(particleCoroutine);
             StopCoroutine(deathRocketCoroutine);
             //Запуск корутины деактивации объекта
             StartCoroutine(DeadthTriggerRocket());
