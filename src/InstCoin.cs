@@ -12,7 +12,6 @@ using UnityEngine;
 public class InstCoin : MonoBehaviour
 {
     public GameObject coin;
-    GameObject clone;
     float x, y;
     float levelTimer;
     GameObject[] coins = new GameObject[5];

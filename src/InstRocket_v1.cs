@@ -12,7 +12,6 @@ using UnityEngine;
 public class InstRocket_v1 : MonoBehaviour
 {
     public GameObject rocket;
-    GameObject clone;
     float x, y;
     float levelTimer;
     GameObject[] rokets = new GameObject[40];
