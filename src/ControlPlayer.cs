@@ -211,7 +211,7 @@ public class ControlPlayer : MonoBehaviour {
         ShieldCircle.SetActive(true);
         shieldBool = true;
         ShieldCircle.transform.Find("Shield").GetComponent<Image>().fillAmount = 1;
-        float step = 1f / (float)timeShield;
+        float step = 1f / timeShield;
         float thisTime = 1f;
         int shieldStep = 0;
         while (shieldStep < timeShield) {
@@ -233,7 +233,7 @@ public class ControlPlayer : MonoBehaviour {
         dopFunctionActive = true;
         negativeZoneObj.SetActive(true);
         negativeZoneObj.transform.Find("negativeZone").GetComponent<Image>().fillAmount = 1;
-        float step = 1f / (float)timeNegativeZone;
+        float step = 1f / timeNegativeZone;
         float thisTime = 1f;
         int negativeZoneStep = 0;
         while (negativeZoneStep < timeNegativeZone) {

@@ -81,10 +81,6 @@ public class ControlPlayerMultiplayer : MonoBehaviour {
         Vector2 thisVector = new Vector2((float)Math.Round(this.gameObject.transform.position.x, 2),
                                          (float)Math.Round(this.gameObject.transform.position.y, 2));
 
-        Vector2 thisVelocity = this.gameObject.GetComponent<Rigidbody2D>().velocity;
-        thisVelocity = new Vector2((float)Math.Round(thisVelocity.x, 2),
-                                   (float)Math.Round(thisVelocity.y, 2));
-
        
 
         float SPz;
@@ -296,7 +292,7 @@ public class ControlPlayerMultiplayer : MonoBehaviour {
             {
                 otherRocketDo.AddRange(BitConverter.GetBytes(rockets[i].GetComponent<RocketMultiplayer>().identification));
 
-                otherRocketDo.Add((byte)rockets[i].GetComponent<RocketMultiplayer>().typeRocker);
+                otherRocketDo.Add(rockets[i].GetComponent<RocketMultiplayer>().typeRocker);
 
                 otherRocketDo.Add((byte)rockets[i].GetComponent<RocketMultiplayer>().infoDead);
 

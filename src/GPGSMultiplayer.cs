@@ -110,8 +110,7 @@ public class GPGSMultiplayer : MonoBehaviour, RealTimeMultiplayerListener
 
     public void OnRealTimeMessageTransmitted(byte[] data, bool reliable = false)
     {
-        byte[] sendData = data;
-        PlayGamesPlatform.Instance.RealTime.SendMessageToAll(reliable, sendData);
+        PlayGamesPlatform.Instance.RealTime.SendMessageToAll(reliable, data);
     }
 
     // метод для выхода из комнаты ожидания

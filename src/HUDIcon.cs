@@ -62,7 +62,6 @@ public class HUDIcon : MonoBehaviour
     }
     private void SearchGameObject(string thisTag, Color thisColor)
     {
-        bool condition = true;
         bool markerActiveOnCam = false;
         GameObject[] allRocket = GameObject.FindGameObjectsWithTag(thisTag);
         for (int i = 0; i < allRocket.Length; i++)
@@ -73,11 +72,11 @@ public class HUDIcon : MonoBehaviour
             {
                 if(allRocket[i].GetComponent<Rocket_v1>() != null)
                 {
-                     markerActiveOnCam = (allRocket[i].GetComponent<Rocket_v1>().Death == false) && (allRocket[i].activeInHierarchy == condition);
+                     markerActiveOnCam = (allRocket[i].GetComponent<Rocket_v1>().Death == false) && allRocket[i].activeInHierarchy;
                 }
                 else
                 {
-                    markerActiveOnCam = (allRocket[i].GetComponent<RocketMultiplayer>().Death == false) && (allRocket[i].activeInHierarchy == condition);
+                    markerActiveOnCam = (allRocket[i].GetComponent<RocketMultiplayer>().Death == false) && allRocket[i].activeInHierarchy;
                 }
             }
             else
@@ -216,6 +215,6 @@ public class HUDIcon : MonoBehaviour
         var vectorX = (p1 * rsp2 * p - rpp1 * u * rsp1 - p2 * rsp1 * p + rpp2 * rsp1 * p) / (rsp2 * p - u * rsp1);
         var vectorY = (p2 * rsp1 * u - rpp2 * p * rsp2 - p1 * rsp2 * u + rpp1 * rsp2 * u) / (rsp1 * u - p * rsp2);
         var vectorZ = (p3 * rsp2 * k - rpp3 * u * rsp3 - p2 * rsp3 * k + rpp2 * rsp3 * k) / (rsp2 * k - u * rsp3);
-        return new Point((double)vectorX, (double)vectorY, (double)vectorZ);
+        return new Point(vectorX, vectorY, vectorZ);
     }
 }

@@ -42,27 +42,27 @@ public class InstObjectMultiplayer : MonoBehaviour
         y = cam.GetComponent<SizeZone>().size.y * 2;
         for (int i = 0; i < coins.Length; i++)
         {
-            coins[i] = Instantiate<GameObject>(coin, new Vector2(0, 0), Quaternion.identity);
+            coins[i] = Instantiate(coin, new Vector2(0, 0), Quaternion.identity);
             coins[i].GetComponent<CoinMultiplayerLogick>().enabled = true;
             coins[i].SetActive(false);
         }
         for (int i = 0; i < rokets.Length; i++)
         {
-            rokets[i] = Instantiate<GameObject>(rocket, new Vector2(0, 0), Quaternion.identity);
+            rokets[i] = Instantiate(rocket, new Vector2(0, 0), Quaternion.identity);
             Destroy(rokets[i].GetComponent<OtherRocketMultiplayer>());
             rokets[i].SetActive(false);
-            otherRokets[i] = Instantiate<GameObject>(rocket, new Vector2(0, 0), Quaternion.identity);
+            otherRokets[i] = Instantiate(rocket, new Vector2(0, 0), Quaternion.identity);
             Destroy(otherRokets[i].GetComponent<RocketMultiplayer>());
             otherRokets[i].GetComponent<OtherRocketMultiplayer>().spriteRocket.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0.3f);
             Destroy(otherRokets[i].GetComponent<CapsuleCollider2D>());
             otherRokets[i].tag = "OtherRocket";
             otherRokets[i].SetActive(false);
         }
-        instObj[0] = Instantiate<GameObject>(shield, transform.position, Quaternion.identity);
+        instObj[0] = Instantiate(shield, transform.position, Quaternion.identity);
         instObj[0].SetActive(false);
-        instObj[1] = Instantiate<GameObject>(boost, transform.position, Quaternion.identity);
+        instObj[1] = Instantiate(boost, transform.position, Quaternion.identity);
         instObj[1].SetActive(false);
-        instObj[2] = Instantiate<GameObject>(negativeZone, transform.position, Quaternion.identity);
+        instObj[2] = Instantiate(negativeZone, transform.position, Quaternion.identity);
         instObj[2].SetActive(false);
         gpgsM = cam.gameObject.GetComponent<GPGSMultiplayer>();
         tgml = TestGPGSMultiLogick.tgml;
@@ -365,7 +365,7 @@ public class InstObjectMultiplayer : MonoBehaviour
 
             if (TestGPGSMultiLogick.tgml.clone != null && TestGPGSMultiLogick.tgml.gameStart)
             {
-                levelTimer = UnityEngine.Time.timeSinceLevelLoad - TestGPGSMultiLogick.tgml.timeStartGame;
+                levelTimer = Time.timeSinceLevelLoad - TestGPGSMultiLogick.tgml.timeStartGame;
                 timerRocket = UnityEngine.Random.Range(6.0f, 7);
                 identificationRocket++;
                 int rocketNumber = 0;
@@ -500,7 +500,7 @@ public class InstObjectMultiplayer : MonoBehaviour
         {
             type = 0;
         }
-        return ((byte)type);
+        return (byte)type;
     }
 
 

@@ -36,7 +36,7 @@ public class LvlUpPanelManager : MonoBehaviour {
 			   differenceValue = AllInfoGamer.allInfoGame.gameInfo.tShield - AllInfoGamer.allInfoGame.startTimeShield;
 			   if(differenceValue!=0)
 			   {
-			     for(int i = 0;i<differenceValue;i++){coin = (int)((float)coin*1.3f);}
+			     for(int i = 0;i<differenceValue;i++){coin = (int)(coin*1.3f);}
 			   
 			   }
 			break;

@@ -215,7 +215,7 @@ public class OtherRocketMultiplayer : MonoBehaviour
         if (!enableRotation && TestGPGSMultiLogick.tgml.clone2 != null)
         {
             Vector3 dir = TestGPGSMultiLogick.tgml.clone2.transform.position - transform.position;
-            float angle = Mathf.Atan2(dir.y * 1, dir.x * 1) * Mathf.Rad2Deg;
+            float angle = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
 
             float newDir = Mathf.LerpAngle(rd.rotation, angle - 90, thisSpeedRotation * Time.fixedDeltaTime);
 

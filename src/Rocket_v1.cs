@@ -170,7 +170,7 @@ public class Rocket_v1 : MonoBehaviour
                 alpha -= 20;
                 emitParams.startColor = new Color32(200,200,200, (byte)alpha); 
                 if (alpha < 20) {
-                    StopCoroutine((ParticleInst()));
+                    StopCoroutine(ParticleInst());
                     break;
                     
                 }

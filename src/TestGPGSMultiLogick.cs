@@ -190,8 +190,7 @@ public class TestGPGSMultiLogick : MonoBehaviour
         while (packagePingNumb < allPingTime.Length)
         {
             List<byte> _updateMessage = new List<byte>();
-            float pingTime = Time.time;
-            _updateMessage.AddRange(BitConverter.GetBytes(pingTime));
+            _updateMessage.AddRange(BitConverter.GetBytes(Time.time));
             InputData(0, _updateMessage);
             yield return new WaitForSecondsRealtime(0.1f);
         }
@@ -205,7 +204,7 @@ public class TestGPGSMultiLogick : MonoBehaviour
         Debug.Log("Srednee " + (int)(averagePing * 1000));
 
         List<byte> _update = new List<byte>();
-        _update.Add((byte)115);
+        _update.Add(115);
         InputData(0, _update, true);
 
         StartCoroutine(StartHostGame(averagePing));
@@ -342,9 +341,7 @@ public class TestGPGSMultiLogick : MonoBehaviour
 
             _listbytes.AddRange(BitConverter.GetBytes(numberPackageOutput));
 
-            float time = Time.time;
-
-            _listbytes.AddRange(BitConverter.GetBytes(time));
+            _listbytes.AddRange(BitConverter.GetBytes(Time.time));
 
             _listbytes.AddRange(BitConverter.GetBytes(pingGame));
         }
@@ -353,9 +350,7 @@ public class TestGPGSMultiLogick : MonoBehaviour
 
         if (gpgsM.connect)
         {
-            byte[] data = _listbytes.ToArray();
-
-            gpgsM.OnRealTimeMessageTransmitted(data, reliable);
+            gpgsM.OnRealTimeMessageTransmitted(_listbytes.ToArray(), reliable);
         }
         
         if (numberPackageOutput < 0)
@@ -512,7 +507,7 @@ public class TestGPGSMultiLogick : MonoBehaviour
     {
         while (gpgsM.connect) {
             List<byte> _update = new List<byte>();
-            _update.Add((byte)100);
+            _update.Add(100);
             InputData(2, _update);
             yield return new WaitForSecondsRealtime(0.1f);
         }
