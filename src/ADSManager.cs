@@ -113,10 +113,10 @@ public class ADSManager : MonoBehaviour {
 				if(GameObject.Find("Canvas")!=null)
 				{
 				    System.TimeSpan timeSpan = System.TimeSpan.FromSeconds(seconds);
-				    string timeText = timeSpan.Minutes.ToString();
-				    string timeText2 = string.Format("{0:00}", timeSpan.Seconds);
+				    string minutesText = timeSpan.Minutes.ToString();
+				    string secondsText = string.Format("{0:00}", timeSpan.Seconds);
 					GameObject thisObjWindow = GameObject.Find("Canvas").GetComponent<MenuManager>().InfoWindow;
-					thisObjWindow.GetComponent<InfoWindow>().InicializationWindow(9,false,false,true,timeText+":"+timeText2,true);
+					thisObjWindow.GetComponent<InfoWindow>().InicializationWindow(9,false,false,true,minutesText+":"+secondsText,true);
 				}
 		   }
 				

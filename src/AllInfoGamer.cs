@@ -277,13 +277,13 @@ public class TestClass {
         }
     }
     public bool CheckQuestion() {
-        bool mQ = false;
+        bool completed = false;
         if (number <= sN) {
             if (fA) {
-                mQ = true;
+                completed = true;
             }
         }
-        return mQ;
+        return completed;
     }
 }
 

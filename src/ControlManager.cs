@@ -126,9 +126,9 @@ public class ControlManager : MonoBehaviour {
                 GameObject.FindWithTag("Player").GetComponent<ControlPlayer>().DetonatorBombVizible();
                 AllInfoGamer.allInfoGame.gameInfo.bombN -= 1;
                 AllInfoGamer.allInfoGame.SaveOptions(true);
-                GameObject[] ob = GameObject.FindGameObjectsWithTag("Rocket");
-                for (int i = 0; i < ob.Length; i++) {
-                    ob[i].GetComponent<Rocket_v1>().DeadOfBomb(true);
+                GameObject[] rockets = GameObject.FindGameObjectsWithTag("Rocket");
+                for (int i = 0; i < rockets.Length; i++) {
+                    rockets[i].GetComponent<Rocket_v1>().DeadOfBomb(true);
                 }
             }
         }

@@ -177,9 +177,9 @@ public class ControlPlayer : MonoBehaviour {
         leftBool = false;
         rightBool = false;
         dopLifeWindowActive = false;
-        GameObject[] ob = GameObject.FindGameObjectsWithTag("Rocket");
-        for (int i = 0; i < ob.Length; i++) {
-            ob[i].GetComponent<Rocket_v1>().DeadOfBomb(false);
+        GameObject[] rockets = GameObject.FindGameObjectsWithTag("Rocket");
+        for (int i = 0; i < rockets.Length; i++) {
+            rockets[i].GetComponent<Rocket_v1>().DeadOfBomb(false);
         }
         spriteObj.SetActive(true);
         for (int i = 0; i < explosition.Length; i++) {

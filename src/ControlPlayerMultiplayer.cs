@@ -83,20 +83,19 @@ public class ControlPlayerMultiplayer : MonoBehaviour {
 
        
 
-        float SPz;
-        SPz = this.transform.rotation.eulerAngles.z;
-        SPz = (float)Math.Round(SPz, 2);
+        float rotationZ = this.transform.rotation.eulerAngles.z;
+        rotationZ = (float)Math.Round(rotationZ, 2);
 
-        float scaleY = spriteObj.transform.localEulerAngles.y;
-        scaleY = (float)Math.Round(scaleY, 2);
+        float localRotationY = spriteObj.transform.localEulerAngles.y;
+        localRotationY = (float)Math.Round(localRotationY, 2);
 
-        char negativeZoneForShield = 'a';
+        char dopFunction = 'a';
 
         if (shieldBool) {
-            negativeZoneForShield = 'b';
+            dopFunction = 'b';
         }
         if (negativeZonedBool) {
-            negativeZoneForShield = 'c';
+            dopFunction = 'c';
         }
 
         List<byte> Do = new List<byte>();
@@ -111,14 +110,13 @@ public class ControlPlayerMultiplayer : MonoBehaviour {
         Do.Add((byte)speedBoost);
 
         // Щит и отрицательная зона
-        Do.Add((byte)negativeZoneForShield);
+        Do.Add((byte)dopFunction);
 
         // rotation
-        // SPz
-        Do.Add((byte)(int)(SPz * 256 / 360.0f));
+        Do.Add((byte)(int)(rotationZ * 256 / 360.0f));
 
-        // ScaleY
-        Do.Add((byte)(int)(scaleY * 256 / 360.0f));
+        // local rotation
+        Do.Add((byte)(int)(localRotationY * 256 / 360.0f));
 
         // for rotation out
         Do.Add(this.rotationOutput);

@@ -1,10 +1,10 @@
 /*
  * Draws edge-of-screen markers for tracked objects that lie outside a zone around this UI object.
  * Start builds a pool of fifteen icon images under iconParent. Every LateUpdate hides them all,
- * then SearchGameObject walks each tag, keeps the live objects and passes each one to Test with a
- * color. Test turns the direction to the target into a point on the inset border of this object's
- * RectTransform, then rotates and shows one pooled icon there, using Intersection for the line
- * math.
+ * then SearchGameObject walks each tag, keeps the live objects and passes each one to PlaceMarker
+ * with a color. PlaceMarker turns the direction to the target into a point on the inset border of
+ * this object's RectTransform, then rotates and shows one pooled icon there, using Intersection for
+ * the line math.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -13,8 +13,8 @@ using UnityEngine.UI;
 public class HUDIcon : MonoBehaviour
 {
     /// <summary>
-    /// Offsets read from the camera's SizeZone: Test treats an object as past an edge only when it
-    /// is farther than these from this object's position on that axis.
+    /// Offsets read from the camera's SizeZone: PlaceMarker treats an object as past an edge only when
+    /// it is farther than these from this object's position on that axis.
     /// </summary>
     private float x, y;
     public GameObject iconParent;
@@ -47,8 +47,8 @@ public class HUDIcon : MonoBehaviour
     {
         for (int i = 0; i < allIcon.Length; i++)
         {
-            // Every marker starts hidden each frame and only the ones Test places on a border are
-            // shown again, so objects that came into view or vanished lose their marker.
+            // Every marker starts hidden each frame and only the ones PlaceMarker places on a border
+            // are shown again, so objects that came into view or vanished lose their marker.
             allIcon[i].gameObject.SetActive(false);
         }
         // Order matters once more than fifteen objects qualify: later tags wrap around the pool
@@ -63,27 +63,27 @@ public class HUDIcon : MonoBehaviour
     private void SearchGameObject(string thisTag, Color thisColor)
     {
         bool markerActiveOnCam = false;
-        GameObject[] allRocket = GameObject.FindGameObjectsWithTag(thisTag);
-        for (int i = 0; i < allRocket.Length; i++)
+        GameObject[] taggedObjects = GameObject.FindGameObjectsWithTag(thisTag);
+        for (int i = 0; i < taggedObjects.Length; i++)
         {
             // A rocket carries either Rocket_v1 or RocketMultiplayer, and only one whose Death
             // flag is false gets a marker.
             if(thisTag == "Rocket")
             {
-                if(allRocket[i].GetComponent<Rocket_v1>() != null)
+                if(taggedObjects[i].GetComponent<Rocket_v1>() != null)
                 {
-                     markerActiveOnCam = (allRocket[i].GetComponent<Rocket_v1>().Death == false) && allRocket[i].activeInHierarchy;
+                     markerActiveOnCam = (taggedObjects[i].GetComponent<Rocket_v1>().Death == false) && taggedObjects[i].activeInHierarchy;
                 }
                 else
                 {
-                    markerActiveOnCam = (allRocket[i].GetComponent<RocketMultiplayer>().Death == false) && allRocket[i].activeInHierarchy;
+                    markerActiveOnCam = (taggedObjects[i].GetComponent<RocketMultiplayer>().Death == false) && taggedObjects[i].activeInHierarchy;
                 }
             }
             else
             {
                 // Other tags also need an enabled SpriteRenderer, so an active object with its
                 // sprite turned off gets no marker.
-                markerActiveOnCam = (allRocket[i].activeInHierarchy) && (allRocket[i].GetComponent<SpriteRenderer>().enabled);
+                markerActiveOnCam = (taggedObjects[i].activeInHierarchy) && (taggedObjects[i].GetComponent<SpriteRenderer>().enabled);
             }
             if (markerActiveOnCam) 
             {
@@ -91,7 +91,7 @@ public class HUDIcon : MonoBehaviour
                 {
                     allIconIndex = 0;
                 }
-                Test(new Vector2(allRocket[i].transform.position.x, allRocket[i].transform.position.y), allIcon[allIconIndex], thisColor);
+                PlaceMarker(new Vector2(taggedObjects[i].transform.position.x, taggedObjects[i].transform.position.y), allIcon[allIconIndex], thisColor);
                 allIconIndex++;
             }
         }
@@ -102,7 +102,7 @@ public class HUDIcon : MonoBehaviour
     /// <param name="posObj">Позиция объекта, к которому прикреплен маркер</param>
     /// <param name="img">Маркер</param>
     /// <param name="color">Цвет маркера</param>
-    public void Test(Vector2 posObj, Image img, Color color)
+    public void PlaceMarker(Vector2 posObj, Image img, Color color)
     {
         img.color = color;
         // The border is inset by half the icon width plus one unit, so the whole icon stays inside
@@ -189,7 +189,7 @@ public class HUDIcon : MonoBehaviour
     /// <summary>
     /// Crosses the infinite line through A and B with the one through C and D, using two-by-two
     /// determinants. The shared denominator is the cross product of the two directions and is zero
-    /// for parallel lines. Test reads only X and Y of the result.
+    /// for parallel lines. PlaceMarker reads only X and Y of the result.
     /// </summary>
     public Point Intersection(Point A, Point B, Point C, Point D)
     {

@@ -9,7 +9,7 @@ public class InstAirplane : MonoBehaviour
     void Awake()
     {
         AllInfoGamer instGamer = AllInfoGamer.allInfoGame;
-        GameObject potn = Instantiate(instGamer.flyInfo[instGamer.thisSeansAirplane].objectFly, transform.position, Quaternion.identity);
-        potn.name = "Airplane";
+        GameObject airplane = Instantiate(instGamer.flyInfo[instGamer.thisSeansAirplane].objectFly, transform.position, Quaternion.identity);
+        airplane.name = "Airplane";
     }
 }

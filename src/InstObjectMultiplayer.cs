@@ -75,30 +75,30 @@ public class InstObjectMultiplayer : MonoBehaviour
         float a = radius * Mathf.Cos(alpa);
         float b = radius * Mathf.Sin(alpa);
 
-        float rocketNumberA = UnityEngine.Random.Range(-1.0f, 1.0f);
-        if (rocketNumberA < 0)
+        float signA = UnityEngine.Random.Range(-1.0f, 1.0f);
+        if (signA < 0)
         {
-            rocketNumberA = -1;
+            signA = -1;
         }
         else
         {
-            rocketNumberA = 1;
+            signA = 1;
         }
-        float rocketNumberB = UnityEngine.Random.Range(-1.0f, 1.0f);
-        if (rocketNumberB < 0)
+        float signB = UnityEngine.Random.Range(-1.0f, 1.0f);
+        if (signB < 0)
         {
-            rocketNumberB = -1;
+            signB = -1;
         }
         else
         {
-            rocketNumberB = 1;
+            signB = 1;
         }
         bool coinEnable = false;
         int i = 0;
         Vector2 pos = new Vector2(0, 0);
         while (!coinEnable)
         {
-            pos = new Vector2(a * rocketNumberA + lastPos.x, b * rocketNumberB + lastPos.y);
+            pos = new Vector2(a * signA + lastPos.x, b * signB + lastPos.y);
             float distPlayer1 = Vector2.Distance(pos, TestGPGSMultiLogick.tgml.clone.transform.position);
             float distPlayer2 = Vector2.Distance(pos, TestGPGSMultiLogick.tgml.clone2.transform.position);
             if (distPlayer1 > 15 && distPlayer2 > 15)
@@ -107,12 +107,12 @@ public class InstObjectMultiplayer : MonoBehaviour
             }
             else if (i == 0)
             {
-                rocketNumberA = -rocketNumberA;
+                signA = -signA;
                 i++;
             }
             else
             {
-                rocketNumberB = -rocketNumberB;
+                signB = -signB;
                 alpa = UnityEngine.Random.Range(0f, 90f) * Mathf.Deg2Rad;
                 a = radius * Mathf.Cos(alpa);
                 b = radius * Mathf.Sin(alpa);
@@ -154,15 +154,15 @@ public class InstObjectMultiplayer : MonoBehaviour
 
     public void LogickPackageDopFunc(byte[] data)
     {
-        byte coinID = data[38];
-        byte coinIDDead = data[39];
+        byte dopFunctionID = data[38];
+        byte dopFunctionIDDead = data[39];
         byte typeN = data[48];
         if (!gpgsM.thisHost)
         {
-            idDopFunction = coinID;
+            idDopFunction = dopFunctionID;
             float posX = BitConverter.ToSingle(data, 40);
             float posY = BitConverter.ToSingle(data, 44);
-            if (coinID > 0)
+            if (dopFunctionID > 0)
             {
                 GameObject dopFunctionObject = null;
                 GameObject shield = GameObject.FindGameObjectWithTag("Shield");
@@ -182,39 +182,39 @@ public class InstObjectMultiplayer : MonoBehaviour
                 }
                 if (dopFunctionObject != null)
                 {
-                    if (dopFunctionObject.GetComponent<DopFunctionMultiplayer>().identificationDopFunction == coinID)
+                    if (dopFunctionObject.GetComponent<DopFunctionMultiplayer>().identificationDopFunction == dopFunctionID)
                     {
-                        if (coinIDDead >= coinID)
+                        if (dopFunctionIDDead >= dopFunctionID)
                         {
-                            if (idDopFunctionDead != coinIDDead)
+                            if (idDopFunctionDead != dopFunctionIDDead)
                             {
                                 dopFunctionObject.GetComponent<DopFunctionMultiplayer>().DopFunctionUpClient();
-                                idDopFunctionDead = coinIDDead;
+                                idDopFunctionDead = dopFunctionIDDead;
                             }
                         }
                     }
                     else
                     {
                         dopFunctionObject.SetActive(false);
-                        idDopFunctionDead = coinIDDead;
-                        if (coinID > coinIDDead)
+                        idDopFunctionDead = dopFunctionIDDead;
+                        if (dopFunctionID > dopFunctionIDDead)
                         {
-                            InstDopFuncMethod(posX, posY, coinID, typeN);
+                            InstDopFuncMethod(posX, posY, dopFunctionID, typeN);
                         }
                     }
                 }
                 else
                 {
-                    if (coinID > coinIDDead)
+                    if (dopFunctionID > dopFunctionIDDead)
                     {
-                        InstDopFuncMethod(posX, posY, coinID, typeN);
+                        InstDopFuncMethod(posX, posY, dopFunctionID, typeN);
                     }
                 }
             }
         }
         else
         {
-            if (coinID > 0)
+            if (dopFunctionID > 0)
             {
                 GameObject dopFunctionObject = null;
                 GameObject shield = GameObject.FindGameObjectWithTag("Shield");
@@ -234,7 +234,7 @@ public class InstObjectMultiplayer : MonoBehaviour
                 }
                 if (dopFunctionObject != null)
                 {
-                    if (coinIDDead > idDopFunctionDead)
+                    if (dopFunctionIDDead > idDopFunctionDead)
                     {
                         dopFunctionObject.GetComponent<DopFunctionMultiplayer>().DopFunctionUpClient();
                         idDopFunctionDead++;
@@ -368,39 +368,39 @@ public class InstObjectMultiplayer : MonoBehaviour
                 levelTimer = Time.timeSinceLevelLoad - TestGPGSMultiLogick.tgml.timeStartGame;
                 timerRocket = UnityEngine.Random.Range(6.0f, 7);
                 identificationRocket++;
-                int rocketNumber = 0;
-                float posX = 0;
+                int side = 0;
+                float edgePos = 0;
                 if (UnityEngine.Random.Range(0, 2) == 0)
                 {
-                    posX = UnityEngine.Random.Range(-y, y + 0.1f);
-                    float myPosY = TestGPGSMultiLogick.tgml.clone.transform.position.x;
-                    float enemyPosY = TestGPGSMultiLogick.tgml.clone2.transform.position.x;
-                    if (myPosY > enemyPosY)
+                    edgePos = UnityEngine.Random.Range(-y, y + 0.1f);
+                    float myPosX = TestGPGSMultiLogick.tgml.clone.transform.position.x;
+                    float enemyPosX = TestGPGSMultiLogick.tgml.clone2.transform.position.x;
+                    if (myPosX > enemyPosX)
                     {
-                        rocketNumber = 1;
+                        side = 1;
                     }
                     else
                     {
-                        rocketNumber = -1;
+                        side = -1;
                     }
 
-                    InstRockerMethod(rocketNumber, posX, 0, TypeRocketInst(), identificationRocket);
+                    InstRockerMethod(side, edgePos, 0, TypeRocketInst(), identificationRocket);
                 }
                 else
                 {
-                    float myPosX = TestGPGSMultiLogick.tgml.clone.transform.position.y;
-                    float enemyPosX = TestGPGSMultiLogick.tgml.clone2.transform.position.y;
-                    if (myPosX > enemyPosX)
+                    float myPosY = TestGPGSMultiLogick.tgml.clone.transform.position.y;
+                    float enemyPosY = TestGPGSMultiLogick.tgml.clone2.transform.position.y;
+                    if (myPosY > enemyPosY)
                     {
-                        rocketNumber = 1;
+                        side = 1;
                     }
                     else
                     {
-                        rocketNumber = -1;
+                        side = -1;
                     }
 
-                    posX = UnityEngine.Random.Range(-x, x + 0.1f);
-                    InstRockerMethod(posX, rocketNumber, 1, TypeRocketInst(), identificationRocket);
+                    edgePos = UnityEngine.Random.Range(-x, x + 0.1f);
+                    InstRockerMethod(edgePos, side, 1, TypeRocketInst(), identificationRocket);
                 }
             }
             else

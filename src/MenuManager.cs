@@ -74,26 +74,26 @@ public class MenuManager : MonoBehaviour {
        //for magazine;
         imageFly.sprite = allInfoGamer.flyInfo[allInfoGamer.thisSeansAirplane].spriteFly;
         
-        float thisText = allInfoGamer.flyInfo[allInfoGamer.thisSeansAirplane].speedFly;   
-        float thisText2 = allInfoGamer.flyInfo[allInfoGamer.thisSeansAirplane].turnSpeed;
+        float speedBonus = allInfoGamer.flyInfo[allInfoGamer.thisSeansAirplane].speedFly;   
+        float turnBonus = allInfoGamer.flyInfo[allInfoGamer.thisSeansAirplane].turnSpeed;
         
-        if(thisText>1)
+        if(speedBonus>1)
         {
         imageSpeed.SetActive(true);
-        thisText-=1;
-        thisText*=20;
-        imageSpeedText.text = "+"+(int)Mathf.Round(thisText);
+        speedBonus-=1;
+        speedBonus*=20;
+        imageSpeedText.text = "+"+(int)Mathf.Round(speedBonus);
         }else
         {
         imageSpeed.SetActive(false);
         }
         
-        if(thisText2>1)
+        if(turnBonus>1)
         {
         imageRotation.SetActive(true);
-        thisText2-=1;
-        thisText2*=20;
-        imageRotationText.text = "+"+(int)Mathf.Round(thisText2);
+        turnBonus-=1;
+        turnBonus*=20;
+        imageRotationText.text = "+"+(int)Mathf.Round(turnBonus);
         }
         else
         {

@@ -210,9 +210,9 @@ public class OtherRocketMultiplayer : MonoBehaviour
         }
     }
 
-    public void RotationRocket(float thisSpeedRotation, bool enableRotation)
+    public void RotationRocket(float thisSpeedRotation, bool thisDead)
     {
-        if (!enableRotation && TestGPGSMultiLogick.tgml.clone2 != null)
+        if (!thisDead && TestGPGSMultiLogick.tgml.clone2 != null)
         {
             Vector3 dir = TestGPGSMultiLogick.tgml.clone2.transform.position - transform.position;
             float angle = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;

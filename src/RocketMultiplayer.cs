@@ -334,9 +334,9 @@ public class RocketMultiplayer : MonoBehaviour
 
     private Rigidbody2D rd;
 
-    public void RotationRocket(float thisSpeedRotation, bool enableRotation)
+    public void RotationRocket(float thisSpeedRotation, bool thisDead)
     {
-        if (!enableRotation)
+        if (!thisDead)
         {
             Vector3 dir = player.transform.position - transform.position;
             float angle = Mathf.Atan2(dir.y*negativeZone, dir.x*negativeZone) * Mathf.Rad2Deg;

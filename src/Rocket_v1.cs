@@ -379,12 +379,12 @@ public class Rocket_v1 : MonoBehaviour
         gameObject.SetActive(false);
     }
     /// <summary>
-    /// When enableRotation is true there is no turning, and callers pass the dead flag here. Each
-    /// step LerpAngle covers speedRotation * fixedDeltaTime of the remaining angle, so 1.5 * 0.02 =
-    /// 0.03, or 3 percent, with Unity's default physics step.
+    /// When thisDead is true there is no turning. Each step LerpAngle covers speedRotation *
+    /// fixedDeltaTime of the remaining angle, so 1.5 * 0.02 = 0.03, or 3 percent, with Unity's
+    /// default physics step.
     /// </summary>
-    public void RotationRocket(float thisSpeedRotation,bool enableRotation) {
-        if (!enableRotation) {
+    public void RotationRocket(float thisSpeedRotation,bool thisDead) {
+        if (!thisDead) {
             Vector3 difference = player.transform.position - transform.position;
             float rotationZ = Mathf.Atan2(difference.y * negativeZone, difference.x * negativeZone) * Mathf.Rad2Deg;
             float buff = Mathf.LerpAngle(rd.rotation, rotationZ - 90, thisSpeedRotation * Time.fixedDeltaTime);

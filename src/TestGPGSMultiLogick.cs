@@ -211,9 +211,9 @@ public class TestGPGSMultiLogick : MonoBehaviour
     }
 
     // THIS START ONLY HOST
-    IEnumerator StartHostGame(float f)
+    IEnumerator StartHostGame(float delay)
     {
-        yield return new WaitForSecondsRealtime(f);
+        yield return new WaitForSecondsRealtime(delay);
         StartGame();
     }
 
@@ -567,20 +567,20 @@ public class TestGPGSMultiLogick : MonoBehaviour
                 buttonMenu.SetActive(true);
             }
 
-            GameObject[] mas = GameObject.FindGameObjectsWithTag("Rocket");
-            GameObject[] mas2 = GameObject.FindGameObjectsWithTag("OtherRocket");
-            for (int a = 0; a < mas.Length; a++)
+            GameObject[] rockets = GameObject.FindGameObjectsWithTag("Rocket");
+            GameObject[] otherRockets = GameObject.FindGameObjectsWithTag("OtherRocket");
+            for (int a = 0; a < rockets.Length; a++)
             {
-                if (mas[a].GetComponent<RocketMultiplayer>() != null)
+                if (rockets[a].GetComponent<RocketMultiplayer>() != null)
                 {
-                    mas[a].GetComponent<RocketMultiplayer>().DeadOfBomb(false);
+                    rockets[a].GetComponent<RocketMultiplayer>().DeadOfBomb(false);
                 }
             }
-            for (int a = 0; a < mas2.Length; a++)
+            for (int a = 0; a < otherRockets.Length; a++)
             {
-                if (mas2[a].GetComponent<OtherRocketMultiplayer>() != null)
+                if (otherRockets[a].GetComponent<OtherRocketMultiplayer>() != null)
                 {
-                    mas2[a].GetComponent<OtherRocketMultiplayer>().DeadVzriv();
+                    otherRockets[a].GetComponent<OtherRocketMultiplayer>().DeadVzriv();
                 }
             }
             

@@ -177,14 +177,14 @@ public class FlightTests
 
         Image icon = Play.Obj("Icons/Icon(Clone)").GetComponent<Image>();
         Vector3 c = hud.transform.position;
-        hud.Test(new Vector2(c.x + 32, c.y + 24), icon, Color.yellow);
+        hud.PlaceMarker(new Vector2(c.x + 32, c.y + 24), icon, Color.yellow);
         Assert.True(icon.gameObject.activeSelf);
         Assert.Equal(372, icon.rectTransform.localPosition.x, 0.01);
         Assert.Equal(279, icon.rectTransform.localPosition.y, 0.01);
         Assert.Equal(90, icon.rectTransform.eulerAngles.z, 0.01);
         Assert.Equal(Color.yellow, icon.color);
 
-        hud.Test(new Vector2(c.x + 2, c.y + 1), icon, Color.red);
+        hud.PlaceMarker(new Vector2(c.x + 2, c.y + 1), icon, Color.red);
         Assert.False(icon.gameObject.activeSelf);
         Play.NoErrors();
     }
