@@ -16,8 +16,7 @@ public class QuestionLogickAndHUDManager : MonoBehaviour
 {
     public Text questionTextCompleted;
     /// <summary>
-    /// This field holds two things in turn: the level time at which the current banner appeared,
-    /// and, after a second completion, the seconds left on that banner.
+    /// The level time at which the current banner appeared.
     /// </summary>
     private float timeStr;
     private bool coroutineTextActive;
