@@ -153,11 +153,11 @@ public class QuestionLogickAndHUDManager : MonoBehaviour
                         }
                         else
                         {
-                            // The queued banner waits the display time left on the running one. Example: a
-                            // banner shown at level time 10.0 and a completion at 11.2 give 3 -
-                            // 1.2 = 1.8 s, so the queued banner appears after 1.9 s. Only one text
-                            // is buffered, so a third completion in that window overwrites
-                            // bufText.
+                            // The queued banner waits the display time left on the running one.
+                            // Example: a banner shown at level time 10.0 and a completion at 11.2
+                            // give 3 - 1.2 = 1.8 s, so the queued banner appears after 1.9 s. Only
+                            // one text is buffered, so a third completion in that window
+                            // overwrites bufText.
                             bufText = string.Format(buffString, AllInfoGamer.allInfoGame.gameInfo.questIn.testClass[i].number.ToString());
                             StartCoroutine(BufQuestionTextCompletedVizion());
                         }
